@@ -1,0 +1,40 @@
+using UnityEngine;
+
+/// <summary>
+/// Keeps two lines at ±zLine, 1000 units long, centred on the player's x.
+/// </summary>
+public class LineController : MonoBehaviour {
+	public Transform player;
+	[HideInInspector]
+	public Animation BassAnim;
+	public LineRenderer topLine;
+	public LineRenderer downLine;
+	[HideInInspector]
+	public Color32 InputColor;
+	public Color32[] LibraryColor;
+	public ShaderColor colorname;
+	public float zLine;
+	void Awake () {
+		ChangeColor (0);
+		BassAnim = GetComponent<Animation> ();
+	}
+
+	void Update () {
+		topLine.SetPosition(0,new Vector3(new Vector3(player.position.x-500,2,zLine).x
+			,new Vector3(player.position.x-500,2,zLine).y,new Vector3(player.position.x-500,2,zLine).z));
+		topLine.SetPosition(1,new Vector3(new Vector3(player.position.x+500,2,zLine).x
+			,new Vector3(player.position.x+500,2,zLine).y,new Vector3(player.position.x+500,2,zLine).z));
+
+		downLine.SetPosition(0,new Vector3(new Vector3(player.position.x-500,2,-zLine).x
+			,new Vector3(player.position.x-500,2,-zLine).y,new Vector3(player.position.x-500,2,-zLine).z));
+		downLine.SetPosition(1,new Vector3(new Vector3(player.position.x+500,2,-zLine).x
+			,new Vector3(player.position.x+500,2,-zLine).y,new Vector3(player.position.x+500,2,-zLine).z));
+	}
+
+	/// <summary>
+	/// combo must be a valid index into LibraryColor.
+	/// </summary>
+	public void ChangeColor(int combo){
+		InputColor = LibraryColor [combo];
+	}
+}
