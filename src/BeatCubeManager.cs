@@ -1,6 +1,7 @@
+using MoreMountains.Tools;
 using UnityEngine;
 
-public class BeatCubeManager : MonoBehaviour
+public class BeatCubeManager : Singleton<BeatCubeManager>
 {
     [HideInInspector]
     public Color32 inputColor;

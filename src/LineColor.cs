@@ -3,6 +3,8 @@ using UnityEngine;
 public class LineColor : MonoBehaviour {
 	private Material Mar;
 	public LineController beat;
+	public LineRenderer line => GetComponent<LineRenderer> ();
+	public Material mar => line.material;
 	// Use this for initialization
 	void Start () {
 		Mar = GetComponent<LineRenderer> ().material;
