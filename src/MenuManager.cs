@@ -66,11 +66,10 @@ public class MenuManager : MonoBehaviour {
 				if (manager.MusicList [j].Level == i) {
 					ListMap.GetChild (i).GetChild (3).GetComponent<Text> ().text = manager.MusicList [j].Name;
 					ListMap.GetChild (i).GetChild (4).GetComponent<Text> ().text = manager.MusicList [j].tacgia;
-					// j is declared in the for loop, so the delegate captures the one shared
-					// variable. It holds the loop's value when the button is clicked, not this
-					// row's.
+					// Copied so that each row's delegate keeps its own link.
+					string url = manager.MusicList [j].YoutubeURL;
 					ListMap.GetChild (i).GetChild (5).GetComponent<Button> ().onClick.AddListener (delegate() {
-						GotoURL (manager.MusicList [j].YoutubeURL);
+						GotoURL (url);
 					});
 					break;
 				}
