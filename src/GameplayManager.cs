@@ -115,8 +115,7 @@ public class GameplayManager : MonoBehaviour {
 			BigPointTime = (float[])GameManager.BassNow.Clone ();
 			ColorCombo = (int[])GameManager.ColorComboNow.Clone ();
 		}else if (suband.SaveBeatData) {
-			gameObject.AddComponent<AudioSource> ();
-			Checkbeat = GetComponent<AudioSource> ();
+			Checkbeat = gameObject.AddComponent<AudioSource> ();
 			Checkbeat.outputAudioMixerGroup = mixer;
 			Checkbeat.clip = audioPlaying.clip;
 			Checkbeat.Play ();
