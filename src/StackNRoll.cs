@@ -41,7 +41,7 @@ public class AdsManager : MonoBehaviour
     /// <summary>
     /// Adds 10 crystals and saves the total under "Crystal" so it survives a restart.
     /// </summary>
-    public void Reward(object sender, Reward args)
+    public static void Reward(object sender, Reward args)
     {
         GameManager.Crystal += 10;
         PlayerPrefs.SetInt("Crystal", GameManager.Crystal);
@@ -50,7 +50,7 @@ public class AdsManager : MonoBehaviour
     /// <summary>
     /// Leaving the app from a rewarded video adds 20 crystals, saved under the same key.
     /// </summary>
-    public void HandleRewardBasedVideoLeftApplication(object sender, EventArgs args)
+    public static void HandleRewardBasedVideoLeftApplication(object sender, EventArgs args)
     {
         GameManager.Crystal += 20;
         PlayerPrefs.SetInt("Crystal", GameManager.Crystal);
@@ -63,8 +63,10 @@ public class AdsManager : MonoBehaviour
         rewardVideo.LoadAd(request, RewardVideoID);
 
 
-        //event subscribe
+        //event subscribe: the video outlives the menu scene, so it is subscribed once
+        rewardVideo.OnAdRewarded -= Reward;
         rewardVideo.OnAdRewarded += Reward;
+        rewardVideo.OnAdLeavingApplication -= HandleRewardBasedVideoLeftApplication;
         rewardVideo.OnAdLeavingApplication += HandleRewardBasedVideoLeftApplication;
     }
     void RequestBanner()
