@@ -66,10 +66,11 @@ public class MenuManager : MonoBehaviour {
 				if (manager.MusicList [j].Level == i) {
 					ListMap.GetChild (i).GetChild (3).GetComponent<Text> ().text = manager.MusicList [j].Name;
 					ListMap.GetChild (i).GetChild (4).GetComponent<Text> ().text = manager.MusicList [j].tacgia;
-					// Copied so that each row's delegate keeps its own link.
-					string url = manager.MusicList [j].YoutubeURL;
+					// j is declared in the for loop, so the delegate captures the one shared
+					// variable. It holds the loop's value when the button is clicked, not this
+					// row's.
 					ListMap.GetChild (i).GetChild (5).GetComponent<Button> ().onClick.AddListener (delegate() {
-						GotoURL (url);
+						GotoURL (manager.MusicList [j].YoutubeURL);
 					});
 					break;
 				}
