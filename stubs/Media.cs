@@ -20,13 +20,14 @@ namespace UnityEngine
         public Color GetColor(string name) => values.TryGetValue(name, out var v) ? (Color)v : default;
         public void SetTexture(string name, Texture value) => values[name] = value;
         public Texture GetTexture(string name) => values.TryGetValue(name, out var v) ? (Texture)v : null;
+        internal MaterialPropertyBlock Copy() => new MaterialPropertyBlock { values = new Dictionary<string, object>(values) };
     }
 
     public class Material : Object
     {
-        readonly MaterialPropertyBlock block = new MaterialPropertyBlock();
+        MaterialPropertyBlock block = new MaterialPropertyBlock();
         public Material() { }
-        public Material(Material source) => block.values = new Dictionary<string, object>(source.block.values);
+        public Material(Material source) => block = source.block.Copy();
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public void SetColor(string name, Color value) => block.SetColor(name, value);
         public Color GetColor(string name) => block.GetColor(name);
@@ -39,8 +40,8 @@ namespace UnityEngine
         internal Material own;
         MaterialPropertyBlock properties = new MaterialPropertyBlock();
         public Material material { get => own ??= new Material(); set => own = value; }
-        public void SetPropertyBlock(MaterialPropertyBlock block) => properties.values = new Dictionary<string, object>(block.values);
-        public void GetPropertyBlock(MaterialPropertyBlock block) => block.values = new Dictionary<string, object>(properties.values);
+        public void SetPropertyBlock(MaterialPropertyBlock block) => properties = block.Copy();
+        public void GetPropertyBlock(MaterialPropertyBlock block) => block.values = properties.Copy().values;
     }
     public class MeshRenderer : Renderer { }
     public class ParticleSystemRenderer : Renderer { }
