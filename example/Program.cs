@@ -16,6 +16,8 @@ public static class Host
     public static void Main(string[] args)
     {
         Scenes.Recording = args.Contains("record");
+        // A developer who records has played the tutorial; it would load a chosen song afterwards.
+        if (Scenes.Recording) PlayerPrefs.SetInt("Tutorial", 1);
         Scenes.Register();
         Engine.Load(Scenes.Recording ? 1 : 0);
         Engine.Frame();
