@@ -68,6 +68,8 @@ public static class Host
                 Console.WriteLine("commands: wait SECONDS, key NAME, swipe left|right, click NAME");
                 break;
         }
+        // A scene loaded at the end of the last frame shows after its own first frame.
+        if (Time.timeSinceLevelLoad == 0) Engine.Frame();
     }
 
     public static void Wait(float seconds)

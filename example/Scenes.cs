@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The two scenes as the game holds them, built in code: 0 is the menu, 1 the gameplay. Art is left
-/// out; the lock and the stars are small texts so that the host can print them.
+/// out; the lock, the stars and the ship's model are small texts so that the host can print them.
 /// </summary>
 public static class Scenes
 {
@@ -142,7 +142,7 @@ public static class Scenes
         var player = ship.AddComponent<PlayerController>();
         (player.MoveSpeed, player.zWidth, player.Health) = (20, 4, 1);
         player.Skins = Make("Skins", ship.transform).transform;
-        foreach (var name in SkinNames) Make(name, player.Skins, typeof(MeshRenderer));
+        foreach (var name in SkinNames) Label("Ship", Make(name, player.Skins, typeof(MeshRenderer)).transform, name);
         var cam = Add<Camera>("Camera", ship.transform);
         cam.transform.localPosition = new Vector3(-12, 6, 0);
         cam.transform.forward = Vector3.right;

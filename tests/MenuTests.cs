@@ -126,7 +126,6 @@ public class MenuTests : Play
         Level(0);
         Host.Run("click Pause");
         Host.Run("click Home");
-        Engine.Frame();
         AdsManager.rewardVideo.Show();
         Assert.Equal((40, 40), (GameManager.Crystal, PlayerPrefs.GetInt("Crystal")));
     }

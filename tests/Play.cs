@@ -36,7 +36,6 @@ public abstract class Play
         PlayerPrefs.SetInt("Tutorial", 1);
         Menu();
         Host.Run("click Level" + level);
-        Engine.Frame();
         return Find<GameplayManager>();
     }
 

@@ -169,7 +169,6 @@ public class RunTests : Play
     {
         Menu();
         Host.Run("click Level0");
-        Engine.Frame();
         var gp = Find<GameplayManager>();
         Assert.Equal("Swipe to move", Text("TutorialText"));
         Host.Run("swipe left");
@@ -204,7 +203,6 @@ public class RunTests : Play
         Assert.Equal(played + 1, gp.audioPlaying.time, 0.05);
         Host.Run("click Pause");
         Host.Run("click Restart");
-        Engine.Frame();
         Assert.NotSame(gp, Find<GameplayManager>());
         Assert.Equal(1, Time.timeScale);
         Assert.True(Find<GameplayManager>().audioPlaying.time < 0.1f);
