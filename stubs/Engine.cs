@@ -75,7 +75,13 @@ namespace UnityEngine
             var g = (GameObject)Copy();
             map[this] = g;
             all.Add(g);
-            g.comps = comps.Select(c => { var k = (Component)c.Copy(); k.gameObject = g; map[c] = k; return k; }).ToList();
+            g.comps = comps.Select(c =>
+            {
+                var k = (Component)c.Copy();
+                k.gameObject = g;
+                if (k is MonoBehaviour b) b.awoken = b.started = false;
+                return (Component)(map[c] = k);
+            }).ToList();
             g.transform = (Transform)map[transform];
             g.transform.children = transform.children.Select(c => c.gameObject.Clone(map).transform).ToList();
             return g;
