@@ -198,6 +198,11 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
         public static bool GetMouseButtonDown(int button) => mouseDown;
         public static bool GetMouseButtonUp(int button) => mouseUp;
+        internal static void Clear()
+        {
+            keysDown.Clear();
+            mouseDown = mouseUp = false;
+        }
     }
 
     public static class Debug { public static void Log(object message) => Console.WriteLine(message); }
@@ -274,12 +279,11 @@ namespace UnityEngine
             Triggers();
             Phase("Update");
             foreach (var r in routines.ToList())
-                if (!r.owner.gameObject.activeInHierarchy || r.owner.destroyed) routines.Remove(r);
+                if (!r.owner.gameObject.activeInHierarchy) routines.Remove(r);
                 else if (Time.frameCount > r.frame && Time.time >= r.resumeAt && !r.Next()) routines.Remove(r);
             Phase("LateUpdate");
             foreach (var a in Live<AudioSource>()) a.Advance(Step);
-            Input.keysDown.Clear();
-            Input.mouseDown = Input.mouseUp = false;
+            Input.Clear();
             if (pendingScene >= 0) Load(pendingScene);
         }
 
@@ -319,8 +323,7 @@ namespace UnityEngine
             PlayerPrefs.DeleteAll();
             Time.time = Time.frameCount = 0;
             Time.timeScale = 1;
-            Input.keysDown.Clear();
-            Input.mouseDown = Input.mouseUp = false;
+            Input.Clear();
         }
     }
 }
