@@ -18,7 +18,7 @@ public static class Scenes
     {
         Song(0, "Pulse", "Ada Lane", 0.5f),
         Song(1, "Drift", "Bo Reyes", 0.45f),
-        Song(10, "Rush", "Cy Moor", 0.4f),
+        Song(2, "Rush", "Cy Moor", 0.4f),
     };
     /// <summary>Set before scene 1 loads to play it with no song chosen, as a developer records beats.</summary>
     public static bool Recording;

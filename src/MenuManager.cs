@@ -57,7 +57,6 @@ public class MenuManager : MonoBehaviour {
 		//Cho camera di chuyển đến skin đã chọn ngay từ đầu
 		mainCamera.localPosition = new Vector3(10,13,InSkin * 50);
 		//Hiển thị map đã chơi, đã chơi đến đâu.
-		PlayerPrefs.SetInt ("LevelComplete", 10);
 		GameManager.LevelComplete = PlayerPrefs.GetInt ("LevelComplete", 0);
 		int LisMapChild = ListMap.childCount;
 		int Musiclength = manager.MusicList.Length;
@@ -66,9 +65,7 @@ public class MenuManager : MonoBehaviour {
 				if (manager.MusicList [j].Level == i) {
 					ListMap.GetChild (i).GetChild (3).GetComponent<Text> ().text = manager.MusicList [j].Name;
 					ListMap.GetChild (i).GetChild (4).GetComponent<Text> ().text = manager.MusicList [j].tacgia;
-					// j is declared in the for loop, so the delegate captures the one shared
-					// variable. It holds the loop's value when the button is clicked, not this
-					// row's.
+					// j is declared anew for each row, and break keeps it on this row's song.
 					ListMap.GetChild (i).GetChild (5).GetComponent<Button> ().onClick.AddListener (delegate() {
 						GotoURL (manager.MusicList [j].YoutubeURL);
 					});

@@ -8,16 +8,18 @@ public class MenuTests : Play
     public void Level_list_shows_each_song_the_locks_the_stars_and_its_own_link()
     {
         PlayerPrefs.SetInt("Star0", 2);
+        PlayerPrefs.SetInt("LevelComplete", 1);
         var rows = Menu().ListMap;
         Assert.Equal(("Pulse", "Ada Lane"), (Text("Level0 Name"), Text("Level0 Author")));
-        Assert.Equal(("Rush", "Cy Moor"), (Text("Level10 Name"), Text("Level10 Author")));
-        Assert.True(rows.GetChild(10).GetComponent<Button>().interactable);
-        Assert.Null(Text("Level10 Lock"));
-        Assert.False(rows.GetChild(11).GetComponent<Button>().interactable);
-        Assert.Equal("locked", Text("Level11 Lock"));
+        Assert.Equal(("Rush", "Cy Moor"), (Text("Level2 Name"), Text("Level2 Author")));
+        Assert.True(rows.GetChild(1).GetComponent<Button>().interactable);
+        Assert.Null(Text("Level1 Lock"));
+        Assert.False(rows.GetChild(2).GetComponent<Button>().interactable);
+        Assert.Equal("locked", Text("Level2 Lock"));
+        Assert.Equal((1, 1), (GameManager.LevelComplete, PlayerPrefs.GetInt("LevelComplete")));
         Assert.Equal(("*", "*", null), (Text("Level0 Star1"), Text("Level0 Star2"), Text("Level0 Star3")));
         Assert.Null(Text("Level1 Star1"));
-        Host.Run("click Link10");
+        Host.Run("click Link2");
         Assert.Equal(Scenes.Songs[2].YoutubeURL, Application.openedURL);
         Host.Run("click Link0");
         Assert.Equal(Scenes.Songs[0].YoutubeURL, Application.openedURL);

@@ -30,10 +30,11 @@ public abstract class Play
         return Find<MenuManager>();
     }
 
-    /// <summary>Plays a level from the menu, with the tutorial done.</summary>
+    /// <summary>Plays a level from the menu, with the tutorial done and the three songs open.</summary>
     protected static GameplayManager Level(int level)
     {
         PlayerPrefs.SetInt("Tutorial", 1);
+        PlayerPrefs.SetInt("LevelComplete", 2);
         Menu();
         Host.Run("click Level" + level);
         return Find<GameplayManager>();

@@ -101,14 +101,14 @@ public class RunTests : Play
     [Fact]
     public void Winning_the_newest_level_pays_100_unlocks_the_next_and_saves_the_stars()
     {
-        var gp = Level(10);
+        var gp = Level(2);
         gp.playercontrol.Health = 100;
         Host.Wait(27.1f);
         Assert.True(gp.WinMenu.activeSelf);
         Assert.False(gp.InGameMenu.activeSelf);
         Assert.StartsWith("100", Text("RewardText"));
-        Assert.Equal((11, 11), (GameManager.LevelComplete, PlayerPrefs.GetInt("LevelComplete")));
-        int stars = PlayerPrefs.GetInt("Star10");
+        Assert.Equal((3, 3), (GameManager.LevelComplete, PlayerPrefs.GetInt("LevelComplete")));
+        int stars = PlayerPrefs.GetInt("Star2");
         Assert.Equal(new[] { 100, 110, 120, 130 }[stars], GameManager.Crystal);
         Assert.Equal(GameManager.Crystal, PlayerPrefs.GetInt("Crystal"));
         Assert.False(gp.starGroup.isPlaying);
