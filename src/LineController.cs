@@ -20,15 +20,11 @@ public class LineController : MonoBehaviour {
 	}
 
 	void Update () {
-		topLine.SetPosition(0,new Vector3(new Vector3(player.position.x-500,2,zLine).x
-			,new Vector3(player.position.x-500,2,zLine).y,new Vector3(player.position.x-500,2,zLine).z));
-		topLine.SetPosition(1,new Vector3(new Vector3(player.position.x+500,2,zLine).x
-			,new Vector3(player.position.x+500,2,zLine).y,new Vector3(player.position.x+500,2,zLine).z));
+		topLine.SetPosition(0,new Vector3(player.position.x-500,2,zLine));
+		topLine.SetPosition(1,new Vector3(player.position.x+500,2,zLine));
 
-		downLine.SetPosition(0,new Vector3(new Vector3(player.position.x-500,2,-zLine).x
-			,new Vector3(player.position.x-500,2,-zLine).y,new Vector3(player.position.x-500,2,-zLine).z));
-		downLine.SetPosition(1,new Vector3(new Vector3(player.position.x+500,2,-zLine).x
-			,new Vector3(player.position.x+500,2,-zLine).y,new Vector3(player.position.x+500,2,-zLine).z));
+		downLine.SetPosition(0,new Vector3(player.position.x-500,2,-zLine));
+		downLine.SetPosition(1,new Vector3(player.position.x+500,2,-zLine));
 	}
 
 	/// <summary>
