@@ -51,7 +51,7 @@ public class MeteorController : MonoBehaviour
             if (child.gameObject.activeSelf == false)
             {
                 child.gameObject.SetActive(true);
-                child.gameObject.transform.position = new Vector3(transform.position.x, child.gameObject.transform.position.y, transform.position.z);
+                child.position = new Vector3(transform.position.x, child.position.y, transform.position.z);
                 return;
             }
         }
@@ -63,7 +63,7 @@ public class MeteorController : MonoBehaviour
             if (child.gameObject.activeSelf == false)
             {
                 child.gameObject.SetActive(true);
-                child.gameObject.transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.z);
+                child.position = transform.position;
                 return;
             }
         }
