@@ -121,7 +121,7 @@ public class GameplayManager : MonoBehaviour {
 			Checkbeat.Play ();
 			Checkbeat.time = delayTime;
 			suband.audioSource = Checkbeat;
-			GetComponent<SaveBeats> ().audioMusic = Checkbeat;
+			beatData.audioMusic = Checkbeat;
 		}
 		audioPlaying.Play ();
 		// The extra second lets the player reach the end before the win check, which compares
@@ -149,7 +149,7 @@ public class GameplayManager : MonoBehaviour {
 			case 2:
 				// The tutorial spawns points itself until the player has caught 30, then moves to
 				// the last step.
-				if (player.GetComponent<PlayerController> ().getPoint < 30) {
+				if (player.getPoint < 30) {
 					SpawnPoint ();
 				} else {
 					stepTutorial++;
@@ -217,7 +217,7 @@ public class GameplayManager : MonoBehaviour {
 				}
 				// MaxScore is 0 when nothing spawned, and the float divide gives NaN or infinity
 				// rather than throwing.
-				float percentWin = ((float)Score / (float)MaxScore)*100f;
+				float percentWin = ((float)Score / MaxScore)*100f;
 				if (percentWin < 20) { 
 					star = 0;
 					praise = "Bad!";
@@ -348,7 +348,7 @@ public class GameplayManager : MonoBehaviour {
 					zSpawn = Mathf.Clamp(zSpawn,-zWidth,zWidth);
 				}
 				freePoints.GetChild (i).position = new Vector3 (player.transform.position.x + delayTime*playercontrol.MoveSpeed, 5f, zSpawn);
-				pointBefore = freePoints.GetChild (i).transform.position;
+				pointBefore = freePoints.GetChild (i).position;
 				hadEnemy = false;
 				// Outside the tutorial and after 10 s of music, a laser or its fallbacks come with
 				// each point.
@@ -358,7 +358,7 @@ public class GameplayManager : MonoBehaviour {
 				freePoints.GetChild (i).gameObject.SetActive (true);
 				SpawnCooldown = 0.1f;
 				MaxScore++;
-				// pointOfEnemy is only counted up in the code shown.
+				// pointOfEnemy is only counted up; nothing reads it.
 				pointOfEnemy++;
 				if (suband.SaveBeatData) {
 					beatData.SaveData ();
@@ -389,12 +389,10 @@ public class GameplayManager : MonoBehaviour {
 					}
 					zSpawn = Mathf.Clamp(zSpawn,-zWidth,zWidth);
 				}
-				freeBigPoints.GetChild (i).position = new Vector3 ((player.transform.position.x + delayTime * playercontrol.MoveSpeed), 5f, zSpawn);
-				pointBefore = freeBigPoints.GetChild (i).transform.position;
+				freeBigPoints.GetChild (i).position = new Vector3 (player.transform.position.x + delayTime * playercontrol.MoveSpeed, 5f, zSpawn);
+				pointBefore = freeBigPoints.GetChild (i).position;
 				freeBigPoints.GetChild (i).gameObject.SetActive (true);
 				hadEnemy = false;
-				hadEnemy = false;
-				freeBigPoints.GetChild (i).gameObject.SetActive (true);
 				SpawnCooldown = 0.1f;
 				SpawnBoss ();
 				// A big point is worth 5 toward MaxScore and a normal point 1.
