@@ -21,7 +21,7 @@ public class BeatCubeManager : Singleton<BeatCubeManager>
 
     private void Awake()
     {
-        // GetSpectrumData needs a power of two from 64 to 8192; 512 must match the loop below.
+        // GetSpectrumData needs a power of two from 64 to 8192.
         samples0Channel = new float[512];
         // Every child needs a BeatScale, since ChangeColor uses each entry without a null check.
         cubeCount = transform.childCount;
@@ -66,7 +66,7 @@ public class BeatCubeManager : Singleton<BeatCubeManager>
 
         playingSource.GetSpectrumData(samples0Channel, 0, FFTWindow);
 
-        for (var i = 0; i < 512; i++)
+        for (var i = 0; i < samples0Channel.Length; i++)
         {
             value += (float)System.Math.Pow(samples0Channel[i], 2);
         }
