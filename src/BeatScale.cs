@@ -3,7 +3,7 @@ using UnityEngine;
 public class BeatScale : MonoBehaviour
 {
     private float value;
-    private float basealue;
+    private float baseValue;
 
     public BeatCubeManager beatManager;
 
@@ -15,7 +15,7 @@ public class BeatScale : MonoBehaviour
     private void Awake()
     {
         ChildMar = transform.GetChild(0).GetComponent<MeshRenderer>().material;
-        basealue = Random.Range(0.1f, 1f);
+        baseValue = Random.Range(0.1f, 1f);
     }
 
     private void Update()
@@ -26,12 +26,12 @@ public class BeatScale : MonoBehaviour
         {
             transform.position += Vector3.right * 500f;
         }
-        if (beatManager.playingSource.pitch < 1f && basealue > 0.1)
+        if (beatManager.playingSource.pitch < 1f && baseValue > 0.1)
         {
-            basealue -= Time.deltaTime;
+            baseValue -= Time.deltaTime;
         }
         // Moves halfway toward twice the energy each frame: target 1, value 0 → 0.5 → 0.75.
         value += (beatManager.instantEnergy * 2f - value) / 2f;
-        transform.localScale = new Vector3(1f, basealue + value, 1f);
+        transform.localScale = new Vector3(1f, baseValue + value, 1f);
     }
 }

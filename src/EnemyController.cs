@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class EnemyController : MonoBehaviour {
 
-    #region Declaraiton
+    #region Declaration
     public float MoveSpeed;
     public Transform player;
     public Transform freeEnemy;

@@ -61,7 +61,7 @@ public class GameplayManager : MonoBehaviour {
 	private float enemyCooldown;        // hạn chế spawn quái vật để tạo freepoint
 	//beat
 	private SaveBeats beatData;                    // script save
-	private SubbandBeatDetection suband;           // file config
+	private SubbandBeatDetection subband;           // file config
 	public AudioSource audioPlaying;            // audio source
 	private AudioSource Checkbeat;
 	[Header("UI")]
@@ -86,7 +86,7 @@ public class GameplayManager : MonoBehaviour {
 	/// Pool counts are read once here, so children added to a pool later are never used.
 	/// </summary>
 	void Awake () {
-		suband =  GetComponent<SubbandBeatDetection>();
+		subband =  GetComponent<SubbandBeatDetection>();
 		beatData = GetComponent<SaveBeats> ();
 		hadTutorial = PlayerPrefs.GetInt("Tutorial",0);
 		startValue ();
@@ -114,13 +114,13 @@ public class GameplayManager : MonoBehaviour {
 			// shared GameManager arrays.
 			BigPointTime = (float[])GameManager.BassNow.Clone ();
 			ColorCombo = (int[])GameManager.ColorComboNow.Clone ();
-		}else if (suband.SaveBeatData) {
+		}else if (subband.SaveBeatData) {
 			Checkbeat = gameObject.AddComponent<AudioSource> ();
 			Checkbeat.outputAudioMixerGroup = mixer;
 			Checkbeat.clip = audioPlaying.clip;
 			Checkbeat.Play ();
 			Checkbeat.time = delayTime;
-			suband.audioSource = Checkbeat;
+			subband.audioSource = Checkbeat;
 			beatData.audioMusic = Checkbeat;
 		}
 		audioPlaying.Play ();
@@ -181,7 +181,7 @@ public class GameplayManager : MonoBehaviour {
 		//Lose
 		if (playercontrol.Health <= 0 && audioPlaying.pitch > 0.05f) {
 			if (audioPlaying.pitch == 1f) {
-				StartCoroutine (intertitialShow());
+				StartCoroutine (interstitialShow());
 
 			}
 			if (Checkbeat != null) {
@@ -312,7 +312,7 @@ public class GameplayManager : MonoBehaviour {
 	/// The lose menu shows after 1 s; the interstitial ad shows 2 s later unless a scene is
 	/// loading.
 	/// </summary>
-	IEnumerator intertitialShow(){
+	IEnumerator interstitialShow(){
 		yield return new WaitForSeconds (1);
 		LoseMenu.SetActive (true);
 		yield return new WaitForSeconds(2);
@@ -360,7 +360,7 @@ public class GameplayManager : MonoBehaviour {
 				MaxScore++;
 				// pointOfEnemy is only counted up; nothing reads it.
 				pointOfEnemy++;
-				if (suband.SaveBeatData) {
+				if (subband.SaveBeatData) {
 					beatData.SaveData ();
 				}
 				break;

@@ -20,11 +20,11 @@ public class LineManager : Singleton<LineManager>
         downLine.line.SetPosition(1, new Vector3(PlayerController.Instance.transform.position.x + 50000, 3, -zLine));
     }
     /// <summary>
-    /// inputComno must be a valid libraryCombo index, or the lookup throws.
+    /// inputCombo must be a valid libraryCombo index, or the lookup throws.
     /// </summary>
-    public void ChangeColor(int inputComno)
+    public void ChangeColor(int inputCombo)
     {
-        topLine.mar.SetTexture(EnvironmentManager.Instance.nameTex,EnvironmentManager.Instance.libraryCombo[inputComno].texColorOnly);
-        downLine.mar.SetTexture(EnvironmentManager.Instance.nameTex, EnvironmentManager.Instance.libraryCombo[inputComno].texColorOnly);
+        topLine.mar.SetTexture(EnvironmentManager.Instance.nameTex,EnvironmentManager.Instance.libraryCombo[inputCombo].texColorOnly);
+        downLine.mar.SetTexture(EnvironmentManager.Instance.nameTex, EnvironmentManager.Instance.libraryCombo[inputCombo].texColorOnly);
     }
 }

@@ -58,10 +58,10 @@ public class MenuManager : MonoBehaviour {
 		mainCamera.localPosition = new Vector3(10,13,InSkin * 50);
 		//Hiển thị map đã chơi, đã chơi đến đâu.
 		GameManager.LevelComplete = PlayerPrefs.GetInt ("LevelComplete", 0);
-		int LisMapChild = ListMap.childCount;
-		int Musiclength = manager.MusicList.Length;
-		for (int i = 0; i < LisMapChild; i++) {
-			for (int j = 0; j < Musiclength; j++) {
+		int ListMapChild = ListMap.childCount;
+		int MusicCount = manager.MusicList.Length;
+		for (int i = 0; i < ListMapChild; i++) {
+			for (int j = 0; j < MusicCount; j++) {
 				if (manager.MusicList [j].Level == i) {
 					ListMap.GetChild (i).GetChild (3).GetComponent<Text> ().text = manager.MusicList [j].Name;
 					ListMap.GetChild (i).GetChild (4).GetComponent<Text> ().text = manager.MusicList [j].tacgia;
