@@ -61,7 +61,7 @@ public class GameplayManager : MonoBehaviour {
 	private float enemyCooldown;        // hạn chế spawn quái vật để tạo freepoint
 	//beat
 	private SaveBeats beatData;                    // script save
-	private SubbandBeatDetection subband;           // file config
+	private SubbandBeatDetection subband;          // file config
 	public AudioSource audioPlaying;            // audio source
 	private AudioSource Checkbeat;
 	[Header("UI")]
